@@ -69,7 +69,10 @@ namespace ud_ImageSlideShow
         private void PopulateControls()
         {
             BindTarget();
-            BindData();
+            if (!Page.IsPostBack)
+            {
+                BindData();
+            }
             BindEdit();
         }
         private void BindTarget()
