@@ -7,7 +7,7 @@ for package in mono-runtime mono-devel mono-fastcgi-server4 nginx-light libmono-
   dpkg -s "$package" >/dev/null 2>&1 || missing="$missing $package"
 done
 if [ -n "$missing" ]; then
-  apt-get update && apt-get install -y --no-install-recommends $missing
+  apt-get update && apt-get install -y $missing
 fi
 npm ci --no-audit --no-fund
 dotnet build src/ImageSlideShow.csproj -c Release -o build/bin
