@@ -86,7 +86,7 @@ public class AdminTests(Site site)
         string rowUrl = UrlOf("RowDelete"), formUrl = UrlOf("FormDelete");
 
         string list = await site.Get(EditUrl(module));
-        string row = list.Contains("$ctl02$ibtnDelete\"") && list.IndexOf("RowDelete") < list.IndexOf("FormDelete") ? "ctl02" : "ctl03";
+        string row = list.IndexOf("RowDelete") < list.IndexOf("FormDelete") ? "ctl02" : "ctl03";
         await site.Post(EditUrl(module), list, new() { [$"gvItems${row}$ibtnDelete.x"] = "1", [$"gvItems${row}$ibtnDelete.y"] = "1" });
         Assert.Empty(site.Query("SELECT * FROM ud_ImageSlideShow WHERE Name = 'RowDelete'"));
         Assert.False(Exists(rowUrl) || Exists(rowUrl.Replace(".png", "_t.png")));

@@ -40,12 +40,13 @@ public sealed class Site : IDisposable
         server.BeginErrorReadLine();
         server.BeginOutputReadLine();
         Http = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{port}/"), Timeout = TimeSpan.FromMinutes(3) };
-        for (int i = 0; ; i++)
+        for (int i = 0; i < 120; i++)
         {
-            try { if (Http.GetAsync("").Result.StatusCode == HttpStatusCode.OK) break; }
-            catch (AggregateException) when (i < 120) { }
+            try { if (Http.GetAsync("").Result.StatusCode == HttpStatusCode.OK) return; }
+            catch (AggregateException) { }
             Thread.Sleep(500);
         }
+        throw new TimeoutException("the site did not start");
     }
 
     public void Dispose()
