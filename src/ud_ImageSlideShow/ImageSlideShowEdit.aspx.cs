@@ -96,6 +96,10 @@ namespace ud_ImageSlideShow
             {
                 item = repository.GetOne(itemGuid);
             }
+            if (item.ModuleId != moduleId)
+            {
+                return;
+            }
             DeleteImageSlideShowFromServer(item.Url);
             repository.Delete(itemGuid);
             Refresh(string.Empty);
@@ -113,7 +117,7 @@ namespace ud_ImageSlideShow
                 return;
             }
             item = repository.GetOne(itemGuid);
-            if (item == null)
+            if (item == null || item.ModuleId != moduleId)
             {
                 return;
             }
@@ -161,6 +165,10 @@ namespace ud_ImageSlideShow
             else
             {
                 item = repository.GetOne(itemGuid);
+                if (item.ModuleId != moduleId)
+                {
+                    return;
+                }
 
                 SaveImageURL(ref error, out fileName);
                 fileName = fileName == string.Empty ? item.Url : fileName;
@@ -360,6 +368,10 @@ namespace ud_ImageSlideShow
                 if (item.Url == null)
                 {
                     item = repository.GetOne(itemGuid);
+                }
+                if (item.ModuleId != moduleId)
+                {
+                    return;
                 }
                 DeleteImageSlideShowFromServer(item.Url);
                 repository.Delete(itemGuid);

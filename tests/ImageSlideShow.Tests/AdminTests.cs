@@ -65,7 +65,13 @@ public class AdminTests(Site site)
         Assert.Contains("<option selected=\"selected\" value=\"_blank\">", form);
         Assert.Contains($"src=\"/Data/ImageSlideShow/{oldUrl}\" alt=\"Before\"", form);
 
-        string itemUrl = EditUrl(module) + "&itemid=" + site.Query("SELECT Guid FROM ud_ImageSlideShow WHERE Name = 'Before'").Single()[0];
+        string itemId = "&itemid=" + site.Query("SELECT Guid FROM ud_ImageSlideShow WHERE Name = 'Before'").Single()[0];
+        string foreign = EditUrl(NewModule()) + itemId;
+        Assert.DoesNotContain("value=\"Before\"", await site.Get(foreign));
+        await Save(foreign, "Foreign", null, "");
+        Assert.Equal(oldUrl, UrlOf("Before"));
+
+        string itemUrl = EditUrl(module) + itemId;
         await Save(itemUrl, "After", Site.Png(60, 40));
         string newUrl = UrlOf("After");
         Assert.NotEqual(oldUrl, newUrl);
@@ -91,7 +97,12 @@ public class AdminTests(Site site)
         Assert.Empty(site.Query("SELECT * FROM ud_ImageSlideShow WHERE Name = 'RowDelete'"));
         Assert.False(Exists(rowUrl) || Exists(rowUrl.Replace(".png", "_t.png")));
 
-        string itemUrl = EditUrl(module) + "&itemid=" + site.Query("SELECT Guid FROM ud_ImageSlideShow WHERE Name = 'FormDelete'").Single()[0];
+        string itemId = "&itemid=" + site.Query("SELECT Guid FROM ud_ImageSlideShow WHERE Name = 'FormDelete'").Single()[0];
+        string foreign = EditUrl(NewModule()) + itemId;
+        await site.Post(foreign, await site.Get(foreign), new() { ["btnDelete"] = "Delete" });
+        Assert.True(Exists(formUrl) && site.Query("SELECT * FROM ud_ImageSlideShow WHERE Name = 'FormDelete'").Count == 1);
+
+        string itemUrl = EditUrl(module) + itemId;
         string form = await site.Get(itemUrl);
         string after = await site.Post(itemUrl, form, new() { ["btnDelete"] = "Delete" });
         Assert.Empty(site.Query("SELECT * FROM ud_ImageSlideShow WHERE ModuleID = @p0", module));
