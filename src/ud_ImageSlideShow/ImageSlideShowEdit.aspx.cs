@@ -170,7 +170,12 @@ namespace ud_ImageSlideShow
                     return;
                 }
 
-                SaveImageURL(ref error, out fileName);
+                if (!SaveImageURL(ref error, out fileName))
+                {
+                    this.lblImageURLError.Visible = true;
+                    this.lblImageURLError.Text = error;
+                    return;
+                }
                 fileName = fileName == string.Empty ? item.Url : fileName;
                 repository.Update(itemGuid, 0, txtName.Text, fileName, txtLink.Text, ddlTarget.SelectedValue, chkIsShow.Checked, Convert.ToInt32(txtSortOrder.Text));
                 itemGuid = Guid.Empty;
@@ -238,13 +243,14 @@ namespace ud_ImageSlideShow
             int newWidth = 0;
             int newHeight = 0;
             fileName = string.Empty;
+            string tempFile = string.Empty;
 
             try
             {
                 if (nifImageSlideShow.FileName.Length > 0)
                 {
                     string fileExtension = Path.GetExtension(nifImageSlideShow.FileName);
-                    double sizeOfFile = nifImageSlideShow.ContentLength / 1024;
+                    double sizeOfFile = nifImageSlideShow.ContentLength / 1024.0;
 
                     //make sure extension is valid
                     if (!ud_Utilities.Utilities.IsValidFileExtension(fileExtension,
@@ -263,7 +269,7 @@ namespace ud_ImageSlideShow
 
                     string path = Server.MapPath("~/" + ConfigurationManager.AppSettings["ImageSlideShowFolder"]);
                     string baseFilename = Guid.NewGuid().ToString().Replace("-", "").ToUpper();
-                    string tempFile = path + baseFilename + "_temp" + fileExtension;
+                    tempFile = path + baseFilename + "_temp" + fileExtension;
                    
                     this.nifImageSlideShow.MoveTo(tempFile, Brettle.Web.NeatUpload.MoveToOptions.Overwrite);
 
@@ -311,11 +317,6 @@ namespace ud_ImageSlideShow
                         }
                     }
 
-
-                    if (System.IO.File.Exists(tempFile))
-                    {
-                        System.IO.File.Delete(tempFile);
-                    }
                     fileName = baseFilename + fileExtension;
                     if (item.Url != null)
                     {
@@ -331,6 +332,13 @@ namespace ud_ImageSlideShow
             catch (Exception ex)
             {
                 error = ex.Message;
+            }
+            finally
+            {
+                if (System.IO.File.Exists(tempFile))
+                {
+                    System.IO.File.Delete(tempFile);
+                }
             }
             return result;
         }
