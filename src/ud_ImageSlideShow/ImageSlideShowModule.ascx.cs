@@ -178,10 +178,10 @@ namespace ud_ImageSlideShow
                 this.pnlContainer.CssClass = this.pnlContainer.CssClass + " " + config.CustomCssClass;
             }
 
-            string settings = config.ModuleLoader;
-            if (settings == string.Empty) { return; }
+            string moduleList = config.ModuleLoader;
+            if (moduleList == string.Empty) { return; }
             char[] splitter = { ';' };
-            listModuleId = settings.Contains(";") ? settings.Split(splitter) : new string[] { settings };
+            listModuleId = moduleList.Contains(";") ? moduleList.Split(splitter) : new string[] { moduleList };
         }
         #endregion
 

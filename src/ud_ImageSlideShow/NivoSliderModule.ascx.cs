@@ -166,10 +166,10 @@ namespace ud_ImageSlideShow
 
             // Splits on ';', the format ModuleSelectorSetting writes; with no value, BindImages
             // supplies one empty ID.
-            string settings = config.ModuleLoader;
-            if (settings == string.Empty) { return; }
+            string moduleList = config.ModuleLoader;
+            if (moduleList == string.Empty) { return; }
             char[] splitter = { ';' };
-            listModuleId = settings.Contains(";") ? settings.Split(splitter) : new string[] { settings };
+            listModuleId = moduleList.Contains(";") ? moduleList.Split(splitter) : new string[] { moduleList };
         }
 
         #endregion
