@@ -128,8 +128,7 @@ namespace ud_ImageSlideShow
 
             ddlTarget.Items.FindByValue(item.LinkTarget).Selected = true;
             divImageSlideShow.Visible = true;
-            string drawingUrl = ImageSiteRoot + "/" + ConfigurationManager.AppSettings["ImageSlideShowFolder"] + item.Url;
-            this.imgItem.ImageUrl = drawingUrl;
+            this.imgItem.ImageUrl = ImageSiteRoot + "/" + ConfigurationManager.AppSettings["ImageSlideShowFolder"] + item.Url;
             this.imgItem.AlternateText = item.Name;
 
 
@@ -273,7 +272,7 @@ namespace ud_ImageSlideShow
                    
                     this.nifImageSlideShow.MoveTo(tempFile, Brettle.Web.NeatUpload.MoveToOptions.Overwrite);
 
-                    using (System.Drawing.Image drawing = System.Drawing.Image.FromFile(tempFile))
+                    using (System.Drawing.Image image = System.Drawing.Image.FromFile(tempFile))
                     {
                         int maxImageWidth = Convert.ToInt32(ConfigurationManager.AppSettings["ImageSlideShowMaxWidth"]);
                         int maxImageHeight = Convert.ToInt32(ConfigurationManager.AppSettings["ImageSlideShowMaxHeight"]);
@@ -281,38 +280,38 @@ namespace ud_ImageSlideShow
                         int maxImageThumbnailHeight = Convert.ToInt32(ConfigurationManager.AppSettings["ImageSlideShowMaxThumbnailHeight"]);
 
                         //Tiêu chuẩn cho ảnh
-                        ud_Utilities.Utilities.ResizeImage(ref newWidth, ref newHeight, maxImageWidth, maxImageHeight, drawing.Width, drawing.Height);
+                        ud_Utilities.Utilities.ResizeImage(ref newWidth, ref newHeight, maxImageWidth, maxImageHeight, image.Width, image.Height);
                         fileName = path + baseFilename + "_t" + fileExtension;
                         if (newHeight != 0)
                         {
-                            using (Bitmap bmp = new Bitmap(drawing, newWidth, newHeight))
+                            using (Bitmap bmp = new Bitmap(image, newWidth, newHeight))
                             {
-                                bmp.Save(fileName, drawing.RawFormat);
+                                bmp.Save(fileName, image.RawFormat);
                             }
                         }
                         else //không resize
                         {
-                            using (Bitmap bmp = new Bitmap(drawing, drawing.Width, drawing.Height))
+                            using (Bitmap bmp = new Bitmap(image, image.Width, image.Height))
                             {
-                                bmp.Save(fileName, drawing.RawFormat);
+                                bmp.Save(fileName, image.RawFormat);
                             }
                         }
 
                         //Tiêu chuẩn cho ảnh con (thumbnail)
-                        ud_Utilities.Utilities.ResizeImage(ref newWidth, ref newHeight, maxImageThumbnailWidth, maxImageThumbnailHeight, drawing.Width, drawing.Height);
+                        ud_Utilities.Utilities.ResizeImage(ref newWidth, ref newHeight, maxImageThumbnailWidth, maxImageThumbnailHeight, image.Width, image.Height);
                         fileName = path + baseFilename  + fileExtension;
                         if (newHeight != 0)
                         {
-                            using (Bitmap bmp = new Bitmap(drawing, newWidth, newHeight))
+                            using (Bitmap bmp = new Bitmap(image, newWidth, newHeight))
                             {
-                                bmp.Save(fileName, drawing.RawFormat);
+                                bmp.Save(fileName, image.RawFormat);
                             }
                         }
                         else  //không resize
                         {
-                            using (Bitmap bmp = new Bitmap(drawing, drawing.Width, drawing.Height))
+                            using (Bitmap bmp = new Bitmap(image, image.Width, image.Height))
                             {
-                                bmp.Save(fileName, drawing.RawFormat);
+                                bmp.Save(fileName, image.RawFormat);
                             }
                         }
                     }
