@@ -90,7 +90,7 @@ namespace ud_ImageSlideShow
             }
 
             if (selectedValue.Equals(string.Empty)) { return; }
-            selectedValue = selectedValue.Remove((selectedValue.Length - 1));
+            selectedValue = selectedValue.Remove(selectedValue.Length - 1);
         }
 
         /// <summary>
